@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class UnlockOnContact : MonoBehaviour
+{
+    private Rigidbody mRigidBody;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        mRigidBody = GetComponent<Rigidbody>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+
+    }
+}
