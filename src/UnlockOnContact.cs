@@ -17,6 +17,6 @@ public class UnlockOnContact : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-
+        mRigidBody.isKinematic = false;
     }
 }

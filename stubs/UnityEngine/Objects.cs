@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Component
         {
-            GameObject found = GameObject.scene.Find(gameObject => gameObject.activeInHierarchy && gameObject.GetComponent<T>() != null);
+            GameObject found = GameObject.scene.Find(gameObject => gameObject.activeSelf && gameObject.GetComponent<T>() != null);
             return found?.GetComponent<T>();
         }
 
@@ -42,13 +42,11 @@ namespace UnityEngine
 
         public bool activeSelf { get; private set; } = true;
 
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-
         public Transform transform => (Transform)mComponents[0];
 
         public static GameObject Find(string name)
         {
-            return scene.Find(gameObject => gameObject.name == name && gameObject.activeInHierarchy);
+            return scene.Find(gameObject => gameObject.name == name && gameObject.activeSelf);
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -116,20 +114,10 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Transform parent;
-        public Vector3 localPosition;
-        private Quaternion mLocalRotation = Quaternion.identity;
+        public Vector3 position;
+        public Quaternion rotation = Quaternion.identity;
 
-        public Vector3 position
-        {
-            get { return parent == null ? localPosition : parent.position + parent.rotation * localPosition; }
-            set { localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position); }
-        }
-
-        public Quaternion rotation
-        {
-            get { return parent == null ? mLocalRotation : parent.rotation * mLocalRotation; }
-            set { mLocalRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
-        }
+        public Vector3 localPosition => parent == null ? position : Quaternion.Inverse(parent.rotation) * (position - parent.position);
 
         public Vector3 forward => rotation * Vector3.forward;
 
