@@ -86,10 +86,10 @@ public class Racecar : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Rigidbody dummyCarProp = GetComponent<Rigidbody>();
-        dummyCarProp.centerOfMass = CenterOfMass.localPosition;
+        Rigidbody carBody = GetComponent<Rigidbody>();
+        carBody.centerOfMass = CenterOfMass.localPosition;
         GameObject dummyCar = GameObject.Find("dummy_car");
-        dummyCarProp.inertiaTensor = dummyCar.GetComponent<Rigidbody>().inertiaTensor;
+        carBody.inertiaTensor = dummyCar.GetComponent<Rigidbody>().inertiaTensor;
         dummyCar.SetActive(false);
 
         mEgg = GameObject.Find("egg_mesh");
@@ -99,18 +99,18 @@ public class Racecar : MonoBehaviour
 
     void Reset(bool resetNoise)
     {
-        Rigidbody CarProp = GetComponent<Rigidbody>();
-        CarProp.velocity = Vector3.zero;
-        CarProp.angularVelocity = Vector3.zero;
-        CarProp.centerOfMass = CenterOfMass.localPosition;
+        Rigidbody carBody = GetComponent<Rigidbody>();
+        carBody.velocity = Vector3.zero;
+        carBody.angularVelocity = Vector3.zero;
+        carBody.centerOfMass = CenterOfMass.localPosition;
         transform.position = SpawnPoint.position;
         transform.rotation = SpawnPoint.rotation;
 
         mEgg.transform.position = EggSpawnPoint.transform.position;
         mEgg.transform.rotation = EggSpawnPoint.transform.rotation;
-        Rigidbody EggProp = mEgg.GetComponent<Rigidbody>();
-        EggProp.velocity = Vector3.zero;
-        EggProp.angularVelocity = Vector3.zero;
+        Rigidbody eggBody = mEgg.GetComponent<Rigidbody>();
+        eggBody.velocity = Vector3.zero;
+        eggBody.angularVelocity = Vector3.zero;
 
         mStartedRacing = false;
         mIsEggBroken = false;
