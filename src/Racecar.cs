@@ -106,8 +106,8 @@ public class Racecar : MonoBehaviour
         transform.position = SpawnPoint.position;
         transform.rotation = SpawnPoint.rotation;
 
-        mEgg.transform.position = EggSpawnPoint.transform.position;
-        mEgg.transform.rotation = EggSpawnPoint.transform.rotation;
+        mEgg.transform.position = EggSpawnPoint.position;
+        mEgg.transform.rotation = EggSpawnPoint.rotation;
         Rigidbody eggBody = mEgg.GetComponent<Rigidbody>();
         eggBody.velocity = Vector3.zero;
         eggBody.angularVelocity = Vector3.zero;
@@ -182,7 +182,7 @@ public class Racecar : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (true == mStartedRacing && !mIsEggBroken)
+        if (mStartedRacing && !mIsEggBroken)
         {
             mLapTime += Time.fixedDeltaTime;
             LapTimeText.text = "Time: " + SecondsToDisplayString(mLapTime);
@@ -203,8 +203,7 @@ public class Racecar : MonoBehaviour
         float Brake = Mathf.Clamp(Input.GetAxis("Brake"), 0.0f, 1.0f);
         float Steer = Mathf.Clamp(Input.GetAxis("Horizontal"), -1.0f, 1.0f);
 
-        Vector3 relativeVelocity = GetComponent<Rigidbody>().velocity;
-        float speed = relativeVelocity.magnitude;
+        float speed = GetComponent<Rigidbody>().velocity.magnitude;
 
         float engineTorque = MaximumEngineTorque * Mathf.Lerp(4.0f, 1.0f, (speed / 6.0f));
         foreach (int WheelID in DriveWheels)
